@@ -1,0 +1,12 @@
+/*
+ * Kind of a published message.
+ */
+namespace CyreMex.Services.Interfaces
+{
+    public enum MessageType
+    {
+        Info,
+        Warning,
+        Error
+    }
+}
