@@ -7,7 +7,6 @@
  */
 using HsLocalAgent.Module.Services;
 using HsLocalAgent.Module.Views;
-using HsLocalAgent.Module.Views.Dialogs;
 using HsPropojkaClient;
 using CyreMex.Services.Interfaces;
 using Prism.Ioc;

@@ -60,7 +60,7 @@ namespace HsLocalAgent.Module.Services
 
         public async Task<IMessage> PublishMessageAsync(string text, MessageType type, object[] pars)
         {
-            return await StartCountDown(text, type, pars);
+            return await (StartCountDown(text, type, pars) ?? Task.FromResult<IMessage>(null));
         }
 
         IMessage CreateMessage(string text, MessageType type, object[] pars)
