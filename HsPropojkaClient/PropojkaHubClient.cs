@@ -21,7 +21,7 @@ namespace HsPropojkaClient
 
         /// <summary>
         /// pars[0] is the server address; pars[1], when given, the message service to publish
-        /// through. A connection made before is stopped and replaced.
+        /// through. A connection made before is stopped; the next start connects to the new address.
         /// </summary>
         public void Configure(params object[] pars)
         {
@@ -38,15 +38,8 @@ namespace HsPropojkaClient
                 _connection.Reconnected -= OnReconnected;
                 _connection.Closed -= OnClosed;
                 _connection.DisposeAsync().AsTask().GetAwaiter().GetResult();
+                _connection = null;
             }
-
-            _connection = new HubConnectionBuilder()
-                .WithUrl($"http://{_address}:{Port}/{HubPath}")
-                .WithAutomaticReconnect()
-                .Build();
-            _connection.Reconnecting += OnReconnecting;
-            _connection.Reconnected += OnReconnected;
-            _connection.Closed += OnClosed;
         }
 
         public async Task<bool> StartClientAsync()
@@ -54,6 +47,8 @@ namespace HsPropojkaClient
             PublishState($"Připojuji se k serveru {_address}...", MessageType.Info, ClientState.Connecting);
             try
             {
+                // Made here, so an address that makes no URL (none stored yet) ends as Broken.
+                _connection ??= CreateConnection();
                 await _connection.StartAsync();
             }
             catch (Exception e)
@@ -69,7 +64,7 @@ namespace HsPropojkaClient
         public void StopService()
         {
             PublishState("Odpojuji...", MessageType.Info, ClientState.Disconnecting);
-            _connection.StopAsync().GetAwaiter().GetResult();
+            _connection?.StopAsync().GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -79,6 +74,18 @@ namespace HsPropojkaClient
         {
             StopService();
             _ = StartClientAsync();
+        }
+
+        private HubConnection CreateConnection()
+        {
+            var connection = new HubConnectionBuilder()
+                .WithUrl($"http://{_address}:{Port}/{HubPath}")
+                .WithAutomaticReconnect()
+                .Build();
+            connection.Reconnecting += OnReconnecting;
+            connection.Reconnected += OnReconnected;
+            connection.Closed += OnClosed;
+            return connection;
         }
 
         private Task OnReconnecting(Exception error)

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using CyreMex.Services.Interfaces;
 using HsLocalAgent.Module;
@@ -14,9 +12,8 @@ using Xunit;
 namespace SelveTecAgent.Tests
 {
     /// <summary>
-    /// The client always talks to port 9001, so these tests share the stand-in hub's port and run one at a time.
+    /// The client always talks to port 9001; the tests of one class run one at a time, so they share it.
     /// </summary>
-    [Collection(nameof(GlobalSettingsCollection))]
     public class PropojkaClientTests : IAsyncLifetime
     {
         private readonly ConcurrentQueue<ClientState> _states = new ConcurrentQueue<ClientState>();
@@ -70,6 +67,15 @@ namespace SelveTecAgent.Tests
         [Fact]
         public async Task StartWithNoHubFailsBroken()
         {
+            Assert.False(await _client.StartClientAsync());
+            Assert.Equal(new[] { ClientState.Connecting, ClientState.Broken }, _states);
+        }
+
+        [Fact]
+        public async Task StartWithNoAddressFailsBroken()
+        {
+            _client.Configure("");
+
             Assert.False(await _client.StartClientAsync());
             Assert.Equal(new[] { ClientState.Connecting, ClientState.Broken }, _states);
         }
