@@ -23,10 +23,8 @@ namespace Prism.Commands
 
         public void Execute() => _executeMethod();
 
-        public bool CanExecute() => _canExecuteMethod();
-
         void ICommand.Execute(object parameter) => Execute();
 
-        bool ICommand.CanExecute(object parameter) => CanExecute();
+        bool ICommand.CanExecute(object parameter) => _canExecuteMethod();
     }
 }
