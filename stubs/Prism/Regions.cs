@@ -69,25 +69,25 @@ namespace Prism.Regions
 
         public void RequestNavigate(string regionName, string source)
         {
-            var region = Regions[regionName];
             var context = new NavigationContext();
-            var active = region.Content as FrameworkElement;
 
-            if (active?.DataContext is IConfirmNavigationRequest confirm)
+            if ((Regions[regionName].Content as FrameworkElement)?.DataContext is IConfirmNavigationRequest confirm)
             {
                 confirm.ConfirmNavigationRequest(context, canNavigate =>
                 {
                     if (canNavigate)
-                        Navigate(regionName, region, source, active, context);
+                        Navigate(regionName, source, context);
                 });
                 return;
             }
 
-            Navigate(regionName, region, source, active, context);
+            Navigate(regionName, source, context);
         }
 
-        private void Navigate(string regionName, ContentControl region, string source, FrameworkElement active, NavigationContext context)
+        private void Navigate(string regionName, string source, NavigationContext context)
         {
+            var region = Regions[regionName];
+            var active = region.Content as FrameworkElement;
             if (!_views.TryGetValue(regionName, out var views))
                 _views[regionName] = views = new List<FrameworkElement>();
 
