@@ -52,6 +52,7 @@ namespace SelveTecAgent.Tests
             Assert.Equal("X.NET", GlobalSettingsManager.OtherNCaNet);
             Assert.Equal("Recepce", GlobalSettingsManager.PcAlias);
             Assert.Equal(DraveMex.Constants.AppType.Stomat, GlobalSettingsManager.AppType);
+            Assert.Equal("stomatolog", GlobalSettingsManager.WebCredentials.UserName);
             Assert.Equal(Path.Combine(_dir, "SSetup.ini"), GlobalSettingsManager.AppSetupIniPath);
             // Missing elements: a path falls back to the current directory, a value to "".
             Assert.Equal(Environment.CurrentDirectory, GlobalSettingsManager.RoamingPath);

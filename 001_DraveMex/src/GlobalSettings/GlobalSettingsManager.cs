@@ -294,6 +294,7 @@ namespace DraveMex.GlobalSettings
                     OtherNCaNet = IsStanice ? OtherNc + ".NET" : OtherNc;
                     GnUziv = GetElementValueAttribute(xDocument, GnUzivConst);
                     AppName = GetElementValueAttribute(xDocument, AppNameConst);
+                    WebCredentials = CreateWebCredentials(AppType);
                     PcAlias = GetElementAttributeValue(xDocument, PCAliasConst, NameAttributeNameConst);
                 }
                 else
@@ -486,8 +487,8 @@ namespace DraveMex.GlobalSettings
 
         #region Web settings
         /// <summary>
-        /// Computed once, when the class is first initialized, from AppName as it is at that
-        /// moment. It is not recomputed when ReadConfiguration later changes AppName.
+        /// Computed when the class is first initialized, from AppName as it is at that moment, and
+        /// again by ReadConfiguration once it has read AppName.
         /// </summary>
         public static IWebCredentials WebCredentials = CreateWebCredentials(GlobalSettingsManager.AppType);
 
