@@ -7,6 +7,7 @@ using CyreMex.Services.Interfaces;
 using HsLocalAgent.Module.Infrastructure;
 using HsLocalAgent.Module.Model;
 using HsLocalAgent.Module.Services;
+using HsLocalAgent.Module.ViewModels;
 using Prism.Events;
 using Xunit;
 using ClientStateHolder = HsLocalAgent.Module.ViewModels.HsLocalAgentMainViewModel.ClientStateHolder;
@@ -101,6 +102,41 @@ namespace SelveTecAgent.Tests
         public void ClientStateHolder_NoLabelWithoutState()
         {
             Assert.Null(new ClientStateHolder("", MessageType.Info, new object[] { "StateChanged" }).ConnectionStateText);
+        }
+
+        private class StoredSettings : ISettingsService
+        {
+            public string ReadIpAddres() => "127.0.0.1";
+            public bool ReadConnectAutomatically() => false;
+            public bool ReadConnectPropojkaClient() => true;
+            public bool ReadStartAgentAfterStartWindowsStart() => false;
+            public bool ValidateIPAddres(string ipAddress) => true;
+            public void WriteIpAddres(string ip) { }
+            public void WriteConnectAutomatically(bool connectAutomatically) { }
+            public void WriteConnectPropojkaClient(bool connectPropojkaClient) { }
+            public void WriteStartAgentAfterStartWindowsStart(bool startAgentAfterStartWindowsStart) { }
+        }
+
+        private class CountingClient : IClientService
+        {
+            public int Stops;
+            public void Configure(params object[] pars) { }
+            public Task<bool> StartClientAsync() => Task.FromResult(true);
+            public void StopService() => Stops++;
+            public void RestartService() { }
+        }
+
+        [Fact]
+        public void ChangeClientState_BeforeAnyStateMessageDoesNothing()
+        {
+            var aggregator = new EventAggregator();
+            var client = new CountingClient();
+            var viewModel = new HsLocalAgentMainViewModel(null, client, new StoredSettings(), new MessageService(aggregator),
+                aggregator, new ObservableCollectionMessageConsumer());
+
+            viewModel.ChangeClientStateCmd.Execute();
+
+            Assert.Equal(0, client.Stops);
         }
     }
 }

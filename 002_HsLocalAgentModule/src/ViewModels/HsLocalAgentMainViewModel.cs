@@ -170,14 +170,14 @@ namespace HsLocalAgent.Module.ViewModels
         {
             // The action follows the label chosen by ClientStateHolder. The Broken-case text
             // starts the client. The Connected/Connecting and Disconnected/Disconnecting texts
-            // stop it. Any other value does nothing.
-            if (ClientState.ConnectionStateText == "Připoji_t...")
+            // stop it. Any other value, or no state yet, does nothing.
+            if (ClientState?.ConnectionStateText == "Připoji_t...")
             {
                 Task.Factory.StartNew(StartClientService);
                 return;
             }
 
-            if (ClientState.ConnectionStateText == "Přeruši_t..." || ClientState.ConnectionStateText == "Odpoji_t...")
+            if (ClientState?.ConnectionStateText == "Přeruši_t..." || ClientState?.ConnectionStateText == "Odpoji_t...")
             {
                 _clientService.StopService();
             }
