@@ -178,7 +178,7 @@ namespace HsLocalAgent.Module.ViewModels
 
         private void UnscheduleTask(string taskName)
         {
-            // Paths are built from the process working directory; for example, C:\Agent gives
+            // Paths are built from the program's folder; for example, C:\Agent gives
             // C:\Agent\SelveTecAgent.exe as the executable passed to the batch file.
             var cd = GetCurrentDirectory();
             var bat = $"{cd}\\ScheduleStartupTask.bat";
@@ -201,8 +201,9 @@ namespace HsLocalAgent.Module.ViewModels
 
         private string GetCurrentDirectory()
         {
-            // The trailing separator lets callers append file names directly.
-            return Environment.CurrentDirectory + "\\";
+            // The program's folder, whatever the working directory a startup task or shortcut
+            // gives; its trailing separator lets callers append file names directly.
+            return AppDomain.CurrentDomain.BaseDirectory;
         }
 
         /// <summary>
