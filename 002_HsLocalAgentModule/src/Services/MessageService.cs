@@ -89,15 +89,6 @@ namespace HsLocalAgent.Module.Services
 
                 while (countDownTime > 0)
                 {
-                    // Trace: time 10 with step 3 shows 10, then 7, 4, 1 and -2 before the loop
-                    // ends. A step of 0 never lowers the time, so only cancellation ends the loop.
-                    countDownTime -= countDownStep;
-
-                    mess.Text = string.Format(text, countDownTime);
-                    ((object[])mess.Pars)[1] = countDownTime;
-
-                    UpdateMessage(mess);
-
                     var ms = 1000;
                     System.Threading.Thread.Sleep((int)(countDownStep * ms));
 
@@ -107,6 +98,16 @@ namespace HsLocalAgent.Module.Services
                     {
                         return mess;
                     }
+
+                    // Trace: time 10 with step 3 shows 10, then 7, 4, 1 and 0, each after a wait
+                    // of one step. A step of 0 never lowers the time, so only cancellation ends
+                    // the loop.
+                    countDownTime = System.Math.Max(countDownTime - countDownStep, 0);
+
+                    mess.Text = string.Format(text, countDownTime);
+                    ((object[])mess.Pars)[1] = countDownTime;
+
+                    UpdateMessage(mess);
                 }
 
                 mess.Update(mess);
