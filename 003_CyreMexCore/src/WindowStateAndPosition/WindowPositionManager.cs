@@ -125,7 +125,7 @@ namespace CyreMex.Core.WindowStateAndPosition
             if (window is IZoomable)
                 _windowInfo.WindowProperties.Zoom = (window as IZoomable).Zoom;
 
-            _windowInfo.WindowProperties.WindowState = window.WindowState != WindowState.Maximized
+            _windowInfo.WindowProperties.WindowState = window.WindowState != WindowState.Minimized
                     ? window.WindowState
                     : WindowState.Normal;
 
