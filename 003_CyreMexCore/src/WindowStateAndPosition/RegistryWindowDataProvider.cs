@@ -65,7 +65,7 @@ namespace CyreMex.Core.WindowStateAndPosition
             var props = windowInfo.WindowProperties.GetType().GetProperties();
             try
             {
-                var runtimeRegistryKey = Registry.CurrentUser.CreateSubKey(_runtimeRegistryPath, true);
+                using var runtimeRegistryKey = Registry.CurrentUser.CreateSubKey(_runtimeRegistryPath, true);
 
                 foreach (var prop in props)
                 {
