@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 
 using log4net;
@@ -73,7 +74,7 @@ namespace CyreMex.Core.WindowStateAndPosition
                     if (prop.Name == "Zoom" && (double)value < 80)
                         continue;
                     var type = prop.PropertyType;
-                    runtimeRegistryKey?.SetValue(windowInfo.WindowName + "." + prop.Name, prop.GetValue(windowInfo.WindowProperties), GetRegistryValueKind(type));
+                    runtimeRegistryKey?.SetValue(windowInfo.WindowName + "." + prop.Name, Convert.ToString(value, CultureInfo.InvariantCulture), GetRegistryValueKind(type));
                 }
             }
             catch (Exception ex)
@@ -85,7 +86,7 @@ namespace CyreMex.Core.WindowStateAndPosition
         private RegistryValueKind GetRegistryValueKind(Type propertyType)
         {
             if (propertyType == typeof(double))
-                return RegistryValueKind.DWord;
+                return RegistryValueKind.String;
             if (propertyType == typeof(string))
                 return RegistryValueKind.String;
             return RegistryValueKind.String;
@@ -101,6 +102,8 @@ namespace CyreMex.Core.WindowStateAndPosition
                 if (Enum.TryParse(value.ToString(), out WindowState windowState))
                     return windowState;
             }
+            if (propertyType == typeof(double))
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
             return value;
         }
 
