@@ -8,8 +8,6 @@ using CyreMex.Core.Helpers;
 using CyreMex.Core.Infrastructure;
 using CyreMex.Core.WpfAppContext.ShellAppRunner;
 
-using AppContext = System.Windows.Application;
-
 namespace CyreMex.Core.WindowStateAndPosition
 {
     public class WindowPositionManager : IWindowsPositionManager, IWindowDataProvider
@@ -203,8 +201,8 @@ namespace CyreMex.Core.WindowStateAndPosition
 
             if (_initialized)
             {
-                var nw = AppContext.Current.MainWindow.Width / oldPointInfo.X * scaleInfo.X;
-                var nh = AppContext.Current.MainWindow.Height / oldPointInfo.Y * scaleInfo.Y;
+                var nw = Application.Current.MainWindow.Width / oldPointInfo.X * scaleInfo.X;
+                var nh = Application.Current.MainWindow.Height / oldPointInfo.Y * scaleInfo.Y;
                 if (nw > SystemParameters.WorkArea.Width)
                 {
                     scaleInfo = oldPointInfo;
