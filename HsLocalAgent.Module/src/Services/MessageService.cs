@@ -79,8 +79,8 @@ namespace HsLocalAgent.Module.Services
         {
             // Element 0 must be a CancellationTokenSource, or null is returned instead of a task.
             // Elements 1 and 2 are the start time and the step, both in whole seconds.
-            if (!(pars[0] is System.Threading.CancellationTokenSource tokenSource1)) return null;
-            var countDownToken = tokenSource1.Token;
+            if (!(pars[0] is System.Threading.CancellationTokenSource tokenSource)) return null;
+            var countDownToken = tokenSource.Token;
             return Task.Factory.StartNew(() =>
             {
                 int countDownTime = (int)pars[1];
@@ -89,8 +89,7 @@ namespace HsLocalAgent.Module.Services
 
                 while (countDownTime > 0)
                 {
-                    var ms = 1000;
-                    System.Threading.Thread.Sleep((int)(countDownStep * ms));
+                    System.Threading.Thread.Sleep(countDownStep * 1000);
 
                     // Checked only after each sleep, so a cancel takes effect up to one step late
                     // and returns the message as last shown.
@@ -105,7 +104,7 @@ namespace HsLocalAgent.Module.Services
                     countDownTime = System.Math.Max(countDownTime - countDownStep, 0);
 
                     mess.Text = string.Format(text, countDownTime);
-                    ((object[])mess.Pars)[1] = countDownTime;
+                    mess.Pars[1] = countDownTime;
 
                     UpdateMessage(mess);
                 }

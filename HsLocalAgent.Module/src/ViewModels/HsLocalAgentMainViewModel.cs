@@ -97,7 +97,7 @@ namespace HsLocalAgent.Module.ViewModels
             {
                 // A message counts as a state change when element 0 of its Pars reads
                 // "StateChanged"; it is still added to the message list afterwards.
-                if (message.Pars?.Length > 0 && ((object[])message.Pars)[0].ToString() == "StateChanged")
+                if (message.Pars?.Length > 0 && message.Pars[0].ToString() == "StateChanged")
                 {
                     HandleStateChanged(message);
                 }
@@ -108,7 +108,7 @@ namespace HsLocalAgent.Module.ViewModels
 
         private void HandleStateChanged(IMessage message)
         {
-            ClientState = new ClientStateHolder(message.Text, message.MessageType, (object[])message.Pars);
+            ClientState = new ClientStateHolder(message.Text, message.MessageType, message.Pars);
         }
 
         private void StartClientService()
