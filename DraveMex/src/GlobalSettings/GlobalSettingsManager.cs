@@ -135,7 +135,7 @@ namespace DraveMex.GlobalSettings
         /// Combines ServerPath with "BIN\" and the pool file name. Path.Combine throws if
         /// ServerPath has not been assigned.
         /// </summary>
-        public static string AppServerPoolIniPath => Path.Combine(ServerPath, "BIN\\", GlobalConstants.AppServerPoolIniPath ?? "");
+        public static string AppServerPoolIniPath => Path.Combine(ServerPath, GlobalConstants.BinFolder, GlobalConstants.AppServerPoolIniPath ?? "");
 
         #endregion
 
@@ -266,7 +266,7 @@ namespace DraveMex.GlobalSettings
                 if (File.Exists(SettingsFilePath))
                 {
                     var xDocument = XDocument.Parse(File.ReadAllText(SettingsFilePath));
-                    if (xDocument.Root == null || xDocument.Root.Name.LocalName != "SelveTec")
+                    if (xDocument.Root == null || xDocument.Root.Name.LocalName != GlobalConstants.SelveTec)
                     {
                         Log.Error("Invalid format of  " + SettingsFilePath);
                         return;
@@ -411,15 +411,15 @@ namespace DraveMex.GlobalSettings
 
         private static string GetAttributeFromElement(string elementName, string attributeName)
         {
-            var xDocument1 = XDocument.Parse(File.ReadAllText(SettingsFilePath));
+            var xDocument = XDocument.Parse(File.ReadAllText(SettingsFilePath));
             // A wrong or missing root returns the current directory even though an attribute
             // value, not a path, was requested.
-            if (xDocument1.Root == null || xDocument1.Root.Name.LocalName != "SelveTec")
+            if (xDocument.Root == null || xDocument.Root.Name.LocalName != GlobalConstants.SelveTec)
             {
                 return Environment.CurrentDirectory;
             }
 
-            return xDocument1.Root.Descendants(elementName).FirstOrDefault()?.Attribute(attributeName)?.Value ?? string.Empty;
+            return xDocument.Root.Descendants(elementName).FirstOrDefault()?.Attribute(attributeName)?.Value ?? string.Empty;
         }
 
         /// <summary>
@@ -458,13 +458,13 @@ namespace DraveMex.GlobalSettings
         /// </summary>
         private static string GetPathFromXmlDocument(string pathName)
         {
-            var xDocument1 = XDocument.Parse(File.ReadAllText(SettingsFilePath));
-            if (xDocument1.Root == null || xDocument1.Root.Name.LocalName != "SelveTec")
+            var xDocument = XDocument.Parse(File.ReadAllText(SettingsFilePath));
+            if (xDocument.Root == null || xDocument.Root.Name.LocalName != GlobalConstants.SelveTec)
             {
                 return Environment.CurrentDirectory;
             }
 
-            return xDocument1.Root.Descendants(pathName).FirstOrDefault()?.Attribute(PathConst)?.Value ?? Environment.CurrentDirectory;
+            return xDocument.Root.Descendants(pathName).FirstOrDefault()?.Attribute(PathConst)?.Value ?? Environment.CurrentDirectory;
         }
 
         /// <summary>
