@@ -5,6 +5,7 @@ using System.Reflection;
 using log4net;
 using Microsoft.Win32;
 using System.Windows;
+using DraveMex.Constants;
 
 namespace CyreMex.Core.WindowStateAndPosition
 {
@@ -12,7 +13,7 @@ namespace CyreMex.Core.WindowStateAndPosition
     {
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-        private readonly string _runtimeRegistryPath = @"SOFTWARE\SelveTec\" + DraveMex.GlobalSettings.GlobalSettingsManager.RegistryPath + @"\Runtime";
+        private readonly string _runtimeRegistryPath = GlobalConstants.RegistryRoot + "\\" + DraveMex.GlobalSettings.GlobalSettingsManager.RegistryPath + "\\" + GlobalConstants.Runtime;
 
         public IWindowInfo Load(string windowName)
         {
