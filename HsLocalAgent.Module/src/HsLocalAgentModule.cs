@@ -5,6 +5,7 @@
  * call on to each client it holds, here a single PropojkaHubClient, and can also be enumerated to
  * reach those clients.
  */
+using CyreMex.Core;
 using HsLocalAgent.Module.Services;
 using HsLocalAgent.Module.Views;
 using HsPropojkaClient;
@@ -30,7 +31,7 @@ namespace HsLocalAgent.Module
 
         public void OnInitialized(IContainerProvider containerProvider)
         {
-            _regionManager.RequestNavigate("ContentRegion", nameof(ModuleShellView));
+            _regionManager.RequestNavigate(RegionNames.ContentRegion, nameof(ModuleShellView));
             _regionManager.RequestNavigate("AgentContentRegion", nameof(HsLocalAgentMainView));
         }
 
