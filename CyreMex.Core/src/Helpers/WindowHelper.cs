@@ -244,7 +244,7 @@ namespace CyreMex.Core.Helpers
                    var width = window.Width;
                    // The current size is saved so it can be restored below; the old minimums are
                    // replaced, not restored.
-                   var height2 = window.Height;
+                   var windowHeight = window.Height;
                    var winMinWidth = window.MinWidth;
                    var winMinHeight = window.MinHeight;
 
@@ -269,8 +269,8 @@ namespace CyreMex.Core.Helpers
                    // restore the old window dimensions if these are larger than the the measured dimensions
                    if (width > window.Width)
                        window.Width = width;
-                   if (height2 > window.Height)
-                       window.Height = height2;
+                   if (windowHeight > window.Height)
+                       window.Height = windowHeight;
 
                    if (dataGrid != null && height != Double.NaN)
                    {
